@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     public enum RigidbodyType2D
     {
-        Dynamic, Kinematic, Static
+        Dynamic, Kinematic
     }
 
     public class Rigidbody2D : Component
@@ -124,11 +124,12 @@ namespace UnityEngine
                 // Comes to rest on top of ground it falls into
                 foreach (Collider2D own in colliders.Where(c => c.gameObject == body.gameObject && !c.isTrigger))
                 {
-                    foreach (Collider2D solid in ground.Where(g => Touch(own, g, -contactGap)))
+                    foreach (Collider2D solid in ground)
                     {
                         own.Bounds(out Vector2 min, out Vector2 max);
                         solid.Bounds(out Vector2 groundMin, out Vector2 groundMax);
-                        if (min.y - move.y >= groundMax.y - contactGap)
+                        if (min.x < groundMax.x && max.x > groundMin.x && min.y <= groundMax.y && max.y > groundMin.y
+                            && min.y - move.y >= groundMax.y - contactGap)
                         {
                             body.transform.position += new Vector3(0, groundMax.y - min.y, 0);
                             body.linearVelocity.y = 0;

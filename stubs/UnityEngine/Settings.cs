@@ -25,7 +25,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None, A, D, W, T, Space, LeftArrow, RightArrow, Mouse0
+        A, D, W, T, Space, LeftArrow, RightArrow, Mouse0
     }
 
     public static class Input
