@@ -17,9 +17,13 @@ public static class Program
     static CharacterSelectManager characterSelect;
     static SettingsManager settings;
 
-    static void Main()
+    static Program()
     {
         Engine.buildScene = Build;
+    }
+
+    static void Main()
+    {
         SceneManager.LoadScene("MainMenu");
         Console.WriteLine(Status());
         string line;
@@ -30,7 +34,6 @@ public static class Program
     // Plays one typed line; gives the status line after it
     public static string Type(string line)
     {
-        Engine.buildScene = Build;
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         string command = string.Join(" ", words);
         if (scenes.TryGetValue(command, out string scene))
@@ -47,7 +50,7 @@ public static class Program
             foreach (string word in words)
             {
                 if (!Enum.TryParse(word == "left" || word == "right" ? word + "Arrow" : word, true, out KeyCode key))
-                    return "? no key " + word + ": a, d, w, left, right, space, t, mouse0, then xN";
+                    return "? no key " + word + ": a, d, w, left, right, space, t, mouse0, then xN\n" + Status();
                 keys.Add(key);
             }
             for (int i = 0; i < frames && Engine.sceneName == "Game"; i++)
