@@ -15,7 +15,7 @@ public class GameTests
     {
         Program.Type("game");
         Enemy.GetComponent<EnemyAI>().enabled = false;
-        Enemy.GetComponent<Rigidbody2D>().linearVelocity = Vector2.zero;
+        Enemy.GetComponent<Rigidbody2D>().linearVelocity = new Vector2(0, 0);
         Program.Type("x30");
     }
 

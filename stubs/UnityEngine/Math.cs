@@ -14,7 +14,7 @@ namespace UnityEngine
             this.y = y;
         }
 
-        public static Vector2 zero => new Vector2(0, 0);
+        internal static Vector2 zero => new Vector2(0, 0);
         internal float magnitude => MathF.Sqrt(x * x + y * y);
         public Vector2 normalized => magnitude > 1e-5f ? this * (1f / magnitude) : zero;
 
@@ -74,12 +74,9 @@ namespace UnityEngine
 
     public struct Quaternion
     {
-        public float x;
-        public float y;
-        public float z;
-        public float w;
+        float x, y, z, w;
 
-        public Quaternion(float x, float y, float z, float w)
+        Quaternion(float x, float y, float z, float w)
         {
             this.x = x;
             this.y = y;
@@ -131,7 +128,7 @@ namespace UnityEngine
         public float b;
         public float a;
 
-        public Color(float r, float g, float b, float a = 1f)
+        internal Color(float r, float g, float b, float a = 1f)
         {
             this.r = r;
             this.g = g;
