@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 using Xunit;
 
@@ -139,12 +140,17 @@ public class GameTests
     {
         Program.Type("game");
         var health = Player.GetComponent<PlayerHealth>();
+        int deaths = 0;
+        health.OnPlayerDeath = new UnityEvent();
+        health.OnPlayerDeath.AddListener(() => deaths++);
         health.TakeDamage(150);
         Assert.Equal(0, health.currentHealth);
         Assert.False(Player.GetComponent<WASDMovement>().enabled);
         Assert.False(Player.GetComponent<PlayerWeapon>().enabled);
-        Program.Type("d x10");
+        Program.Type("d x60");
         Assert.Equal(0f, Player.transform.position.x);
+        health.TakeDamage(25);
+        Assert.Equal(1, deaths);
 
         health.Heal(30);
         Assert.Equal(30, health.currentHealth);

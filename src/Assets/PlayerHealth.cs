@@ -51,8 +51,8 @@ public class PlayerHealth : MonoBehaviour
 
     public void TakeDamage(int damage)
     {
-        if (isInvulnerable)
-            return; // Player is invulnerable
+        if (!CanTakeDamage())
+            return; // Player is invulnerable or already dead
 
         currentHealth -= damage;
         
