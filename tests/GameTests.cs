@@ -42,7 +42,7 @@ public class GameTests
     }
 
     [Fact]
-    public void FloorHoldsThePlayerUntilItCanBeJumpedThrough()
+    public void FloorHoldsThePlayerAndAJumpThroughPlatformOnlyFromAbove()
     {
         Program.Type("game");
         GameObject ground = GameObject.Find("Floor");
@@ -54,9 +54,16 @@ public class GameTests
         Assert.InRange(Player.transform.position.y, -0.01f, 0.01f);
 
         ground.GetComponent<floor>().SetJumpThrough(true);
-        Assert.True(collider.isTrigger);
         Program.Type("x30");
-        Assert.True(Player.transform.position.y < -1f);
+        Assert.InRange(Player.transform.position.y, -0.01f, 0.01f);
+
+        // The player jumps up through a jump-through platform and lands on it
+        var platform = new GameObject("Platform");
+        platform.transform.position = new Vector3(0, 2, 0);
+        platform.transform.localScale = new Vector3(4, 0.5f, 1);
+        platform.AddComponent<floor>().canBeJumpedThrough = true;
+        Program.Type("space x100");
+        Assert.InRange(Player.transform.position.y, 2.74f, 2.76f);
     }
 
     [Fact]

@@ -36,6 +36,7 @@ namespace UnityEngine
     public class Collider2D : Component
     {
         public bool isTrigger;
+        public bool usedByEffector;
         public PhysicsMaterial2D sharedMaterial;
         public Vector2 offset;
 
@@ -62,6 +63,11 @@ namespace UnityEngine
             }
             return null;
         }
+    }
+
+    // One-way: this physics stops a body only from above, on every solid collider
+    public class PlatformEffector2D : Behaviour
+    {
     }
 
     public class BoxCollider2D : Collider2D

@@ -26,7 +26,11 @@ public class floor : MonoBehaviour
         // Set up collider properties
         if (canBeJumpedThrough)
         {
-            groundCollider.isTrigger = true;
+            // A one-way effector lets the player up through it and holds it from above
+            if (GetComponent<PlatformEffector2D>() == null)
+                gameObject.AddComponent<PlatformEffector2D>();
+            groundCollider.isTrigger = false;
+            groundCollider.usedByEffector = true;
         }
         else
         {
@@ -100,7 +104,10 @@ public class floor : MonoBehaviour
         canBeJumpedThrough = jumpThrough;
         if (groundCollider != null)
         {
-            groundCollider.isTrigger = jumpThrough;
+            if (GetComponent<PlatformEffector2D>() == null)
+                gameObject.AddComponent<PlatformEffector2D>();
+            groundCollider.isTrigger = false;
+            groundCollider.usedByEffector = jumpThrough;
         }
     }
     
