@@ -26,11 +26,7 @@ public class floor : MonoBehaviour
         // Set up collider properties
         if (canBeJumpedThrough)
         {
-            // A one-way effector lets the player up through it and holds it from above
-            if (GetComponent<PlatformEffector2D>() == null)
-                gameObject.AddComponent<PlatformEffector2D>();
-            groundCollider.isTrigger = false;
-            groundCollider.usedByEffector = true;
+            SetJumpThrough(true);
         }
         else
         {
@@ -104,8 +100,11 @@ public class floor : MonoBehaviour
         canBeJumpedThrough = jumpThrough;
         if (groundCollider != null)
         {
+            // A one-way effector lets the player up through it and holds it from above
             if (GetComponent<PlatformEffector2D>() == null)
+            {
                 gameObject.AddComponent<PlatformEffector2D>();
+            }
             groundCollider.isTrigger = false;
             groundCollider.usedByEffector = jumpThrough;
         }
