@@ -65,10 +65,10 @@ public class EnemyAI : MonoBehaviour
             }
             else
             {
-                PlayerHealth ph = FindFirstObjectByType<PlayerHealth>();
-                if (ph != null)
+                PlayerHealth playerHealth = FindFirstObjectByType<PlayerHealth>();
+                if (playerHealth != null)
                 {
-                    player = ph.transform;
+                    player = playerHealth.transform;
                 }
             }
         }
